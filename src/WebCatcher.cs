@@ -17,6 +17,12 @@ namespace CompanySearcher
 
         }
 
+        //注册 GB2312 等代码页编码
+        static WebCatcher()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
         /// <summary>
         /// The body is always decoded as GB2312, whatever charset the server declares. Request
         /// errors are not caught here.
