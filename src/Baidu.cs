@@ -26,12 +26,13 @@ namespace CompanySearcher
 			int m = 0;
 			for(int n = 8;n>=1;n--)
 			{
-				// Scans n from 8 down to 1 and keeps overwriting m, so the result is the lowest
-				// page whose link appears, or 0 when none match; the limit is hard-coded to 8
-				// rather than maxPages.
-				if( html.ToLower().IndexOf(searchUrl.Replace("{KEYWORD}",keyword).Replace("{START}",Convert.ToString((n-1)*pagesResults))) > 0 )
+				// Scans n from 8 down to 1 and stops at the first page whose link appears, so the
+				// result is the highest page linked, or 0 when none match; the limit is hard-coded
+				// to 8 rather than maxPages.
+				if( html.ToLower().IndexOf(searchUrl.Replace("{KEYWORD}",keyword).Replace("{START}",Convert.ToString((n-1)*pagesResults)).ToLower()) > 0 )
 				{
 					m = n;
+					break;
 				}
 			}
 			return m;

@@ -50,7 +50,7 @@ namespace CompanySearcher
 		/// <returns></returns>
 		public static string [] GetAllLink(string html)
 		{
-			string[] linkCount=null;
+			string[] linkCount=new string[0];
 
 			// The pattern accepts href values in double quotes, doubled single quotes, or no
 			// quotes.
@@ -75,9 +75,11 @@ namespace CompanySearcher
 						else
 							strSeparator="";
 				}
-
+				t=m.Groups["href"].Value.Trim(strSeparator.ToCharArray());
+				Array.Resize(ref linkCount,linkCount.Length+1);
+				linkCount[linkCount.Length-1]=t;
 			}
-			return null;
+			return linkCount;
 		}
 
 		/// <summary>

@@ -38,5 +38,24 @@ namespace CompanySearcher.Tests
 			Assert.Equal("",new Google().ResultsHtml("<html>（搜索用时 <b>0.1</b>） no end"));
 			Assert.Equal("",new Google().ResultsHtml("<html> no begin <font size=-1>结果页码: 1"));
 		}
+
+		[Fact]
+		public void GetAllLinkGivesEachHrefWithoutQuotes()
+		{
+			string page="<a href=\"http://a.com/1\">1</a><b class=x>b</b><a class=l href='http://b.com/2'>2</a> <a href=http://c.com/3 target=_blank>3</a>";
+			Assert.Equal(new string[]{"http://a.com/1","http://b.com/2","http://c.com/3"},Public.GetAllLink(page));
+			Assert.Empty(Public.GetAllLink("<p>no link</p>"));
+		}
+
+		[Fact]
+		public void MaxPagesGivesTheHighestPageLinked()
+		{
+			Baidu baidu=new Baidu();
+			string page="<html>";
+			for(int n=2;n<=5;n++)
+				page+="<a href=\""+baidu.SearchUrl(keyword,Convert.ToString((n-1)*100))+"\">"+n+"</a>";
+			Assert.Equal(5,baidu.MaxPages(page,keyword));
+			Assert.Equal(0,baidu.MaxPages("<html><a href=\"http://www.baidu.com/s?wd=x\">1</a>",keyword));
+		}
 	}
 }
