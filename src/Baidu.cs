@@ -42,7 +42,7 @@ namespace CompanySearcher
 		{
 			ArrayList resultUrls = new ArrayList();
 			string body = WebCatcher.CatchBody(toUrl);
-			if(body.Length > 0)
+			if(body != null && body.Length > 0)
 			{
 				string startLable = "<table border=\"0\" cellpadding=\"0\" cellspacing=\"0\"><tr><td class=f><a href=\"";
 				string endLable = "\"";

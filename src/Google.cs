@@ -87,6 +87,8 @@ namespace CompanySearcher
 				while(beginIndex>0)
 				{
 					int endIndex=webHtml.IndexOf(endFlag,beginIndex+beginFlag.Length);
+					if(endIndex<0)
+						break;
 					if(beginIndex<endIndex)
 						resultUrls.Add(webHtml.Substring(beginIndex+beginFlag.Length,endIndex-beginIndex-beginFlag.Length));
 

@@ -118,14 +118,14 @@ namespace CompanySearcher
 				wr.Timeout=timeout;
 
 				//得到响应
-				System.Net.WebResponse ws=wr.GetResponse();
+				using System.Net.WebResponse ws=wr.GetResponse();
 
 				//获取流输出
 				Stream s=ws.GetResponseStream();
 
 				//设置获取的编码
 				System.Text.Encoding eg=System.Text.Encoding.Default;
-				StreamReader sr=new StreamReader(s,eg);
+				using StreamReader sr=new StreamReader(s,eg);
 				string proxyRes="";
 				char[] cbuff=new char[256];
 				int wordCount=sr.Read(cbuff,0, 256);

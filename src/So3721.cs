@@ -55,7 +55,9 @@ namespace CompanySearcher
 					{
 						// The five characters after the flag are skipped, so each stored link
 						// starts five characters into the attribute value.
-						int endIndex=webHtml.IndexOf(endFlag,beginIndex+beginFlag.Length+5);
+						int endIndex=webHtml.IndexOf(endFlag,Math.Min(beginIndex+beginFlag.Length+5,webHtml.Length));
+						if(endIndex<0)
+							break;
 						if(beginIndex<endIndex)
 							resultUrls.Add(webHtml.Substring(beginIndex+beginFlag.Length+5,endIndex-beginIndex-beginFlag.Length-5));
 

@@ -33,10 +33,9 @@ namespace CompanySearcher
 		public ArrayList GetResultUrls(string toUrl)
 		{
 			ArrayList resultUrls=new ArrayList();
-			// CatchBody returns null when the request fails, and the Length check below then
-			// throws.
+			// CatchBody returns null when the request fails, and no links are read then.
 			string webHtml=WebCatcher.CatchBody(toUrl);
-			if(webHtml.Length>0)
+			if(webHtml!=null&&webHtml.Length>0)
 			{
 				string beginFlag="<a class=\"ff\" href=\"";
 				string endFlag="\"";
@@ -45,6 +44,8 @@ namespace CompanySearcher
 				while(beginIndex>0)
 				{
 					int endIndex=webHtml.IndexOf(endFlag,beginIndex+beginFlag.Length);
+					if(endIndex<0)
+						break;
 					if(beginIndex<endIndex)
 						resultUrls.Add(webHtml.Substring(beginIndex+beginFlag.Length,endIndex-beginIndex-beginFlag.Length));
 

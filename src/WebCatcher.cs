@@ -36,7 +36,7 @@ namespace CompanySearcher
             webrequest.Timeout = 20000;
 
             //得到响应
-            System.Net.WebResponse webResponse = webrequest.GetResponse();
+            using System.Net.WebResponse webResponse = webrequest.GetResponse();
 
             //获取流输出
             Stream sOut = webResponse.GetResponseStream();
@@ -44,7 +44,7 @@ namespace CompanySearcher
             //web编码格式
             System.Text.Encoding sEncode = System.Text.Encoding.GetEncoding("GB2312");
 
-            StreamReader sr = new StreamReader(sOut, sEncode);
+            using StreamReader sr = new StreamReader(sOut, sEncode);
             string strResponse = "";
             Char[] cbuff = new Char[256];
             int wordCount = sr.Read(cbuff, 0, 256);
@@ -63,7 +63,7 @@ namespace CompanySearcher
         {
             // This finds the first "charset=" anywhere in the downloaded bytes, whether in a meta
             // tag or in the body text.
-            Regex myRegex = new Regex("charset=([\\w-]*)\\.*");
+            Regex myRegex = new Regex("charset=[\"']?([\\w-]*)\\.*");
             Encoding encode = Encoding.ASCII;
             WebClient wc = new WebClient();
             // The page is decoded as ASCII only to find the charset name. Non-ASCII bytes become
@@ -169,14 +169,14 @@ namespace CompanySearcher
                 wr.Timeout = 30000;
 
                 //得到响应
-                System.Net.WebResponse ws = wr.GetResponse();
+                using System.Net.WebResponse ws = wr.GetResponse();
 
                 //获取流输出
                 Stream s = ws.GetResponseStream();
 
                 //设置获取的编码
                 System.Text.Encoding eg = System.Text.Encoding.Default;
-                StreamReader sr = new StreamReader(s, eg);
+                using StreamReader sr = new StreamReader(s, eg);
                 string html = "";
                 char[] cbuff = new char[256];
                 int wordCount = sr.Read(cbuff, 0, 256);

@@ -36,9 +36,9 @@ namespace CompanySearcher
 		public ArrayList GetResultUrls(string toUrl)
 		{
 			ArrayList resultUrls=new ArrayList();
-			// CatchBody can return null, and the Length check below throws on it.
+			// CatchBody can return null, and no links are read then.
 			string webHtml=WebCatcher.CatchBody(toUrl);
-			if(webHtml.Length>0)
+			if(webHtml!=null&&webHtml.Length>0)
 			{
 				string beginFlag="<a rel=\"nofollow\" href=\"";
 				string endFlag="\"";
@@ -47,7 +47,9 @@ namespace CompanySearcher
 				{
 					// The first five characters of each href value are skipped and are not part of
 					// the stored link.
-					int endIndex=webHtml.IndexOf(endFlag,beginIndex+beginFlag.Length+5);
+					int endIndex=webHtml.IndexOf(endFlag,Math.Min(beginIndex+beginFlag.Length+5,webHtml.Length));
+					if(endIndex<0)
+						break;
 					if(beginIndex<endIndex)
 						resultUrls.Add(webHtml.Substring(beginIndex+beginFlag.Length+5,endIndex-beginIndex-beginFlag.Length-5));
 

@@ -34,7 +34,7 @@ namespace CompanySearcher
 			ArrayList resultUrls=new ArrayList();
 			// When the fetch fails, webHtml is null rather than empty.
 			string webHtml=WebCatcher.CatchBody(toUrl);
-			if(webHtml.Length>0)
+			if(webHtml!=null&&webHtml.Length>0)
 			{
 				// This is the same flag So3721 uses, but here the link is read from right after
 				// the flag, with no skipped characters.
@@ -44,6 +44,8 @@ namespace CompanySearcher
 				while(beginIndex>0)
 				{
 					int endIndex=webHtml.IndexOf(endFlag,beginIndex+beginFlag.Length);
+					if(endIndex<0)
+						break;
 					if(beginIndex<endIndex)
 						resultUrls.Add(webHtml.Substring(beginIndex+beginFlag.Length,endIndex-beginIndex-beginFlag.Length));
 

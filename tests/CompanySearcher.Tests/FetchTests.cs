@@ -44,7 +44,7 @@ namespace CompanySearcher.Tests
 		public void GoogleReadsItsGb2312Page()
 		{
 			Google google=new Google();
-			string url=Page(google.SearchUrl(keyword,"0"),"<p>甲<a class=l href=\"http://a.example/\">公司</a><a class=l href=\"http://b.example/\">乙</a>",gb2312);
+			string url=Page(google.SearchUrl(keyword,"0"),"<p>甲<a class=l href=\"http://a.example/\">公司</a><a class=l href=\"http://b.example/\">乙</a><a class=l href=\"http://c.exa",gb2312);
 			Assert.Equal(new ArrayList{"http://a.example/","http://b.example/"},google.GetResultUrls(url));
 		}
 
@@ -61,7 +61,7 @@ namespace CompanySearcher.Tests
 		public void SougouReadsItsPage()
 		{
 			Sougou sougou=new Sougou();
-			string url=Page(sougou.SearchUrl(keyword,"1"),"<p><a class=\"ff\" href=\"http://a.example/\">公司</a><a class=\"ff\" href=\"http://b.example/\">",Encoding.UTF8);
+			string url=Page(sougou.SearchUrl(keyword,"1"),"<p><a class=\"ff\" href=\"http://a.example/\">公司</a><a class=\"ff\" href=\"http://b.example/\"><a class=\"ff\" href=\"http://c.exa",Encoding.UTF8);
 			Assert.Equal(new ArrayList{"http://a.example/","http://b.example/"},sougou.GetResultUrls(url));
 		}
 
@@ -69,23 +69,25 @@ namespace CompanySearcher.Tests
 		public void YahooSkipsFiveCharacters()
 		{
 			Yahoo yahoo=new Yahoo();
-			string url=Page(yahoo.SearchUrl(keyword,"1"),"<p><a rel=\"nofollow\" href=\"/url?http://a.example/\">公司</a><a rel=\"nofollow\" href=\"/url?http://b.example/\">",Encoding.UTF8);
+			string url=Page(yahoo.SearchUrl(keyword,"1"),"<p><a rel=\"nofollow\" href=\"/url?http://a.example/\">公司</a><a rel=\"nofollow\" href=\"/url?http://b.example/\"><a rel=\"nofollow\" href=\"/url?http://c.exa",Encoding.UTF8);
 			Assert.Equal(new ArrayList{"http://a.example/","http://b.example/"},yahoo.GetResultUrls(url));
+			Assert.Empty(yahoo.GetResultUrls(Page(url,"<p><a rel=\"nofollow\" href=\"/ur",Encoding.UTF8)));
 		}
 
 		[Fact]
 		public void So3721ReadsItsPageThroughTheProxy()
 		{
 			So3721 so3721=new So3721();
-			string url=Page(so3721.SearchUrl(keyword,"1"),"雅虎网页搜索<a onclick=\"c('1')\" href=\"/url?http://a.example/\">公司</a><a onclick=\"c('2')\" href=\"/url?http://b.example/\">",Encoding.UTF8);
+			string url=Page(so3721.SearchUrl(keyword,"1"),"雅虎网页搜索<a onclick=\"c('1')\" href=\"/url?http://a.example/\">公司</a><a onclick=\"c('2')\" href=\"/url?http://b.example/\"><a onclick=\"c('3')\" href=\"/url?http://c.exa",Encoding.UTF8);
 			Assert.Equal(new ArrayList{"http://a.example/","http://b.example/"},so3721.GetResultUrls(url,"127.0.0.1",server.Port.ToString()));
+			Assert.Empty(so3721.GetResultUrls(Page(url,"雅虎网页搜索<a onclick=\"c('1')\" href=\"/ur",Encoding.UTF8),"127.0.0.1",server.Port.ToString()));
 		}
 
 		[Fact]
 		public void ZhongShouReadsItsPage()
 		{
 			ZhongShou zhongShou=new ZhongShou();
-			string url=Page(zhongShou.SearchUrl(keyword,"0"),"<p><a onclick=\"c('1')\" href=\"http://a.example/\">公司</a><a onclick=\"c('2')\" href=\"http://b.example/\">",Encoding.UTF8);
+			string url=Page(zhongShou.SearchUrl(keyword,"0"),"<p><a onclick=\"c('1')\" href=\"http://a.example/\">公司</a><a onclick=\"c('2')\" href=\"http://b.example/\"><a onclick=\"c('3')\" href=\"http://c.exa",Encoding.UTF8);
 			Assert.Equal(new ArrayList{"http://a.example/","http://b.example/"},zhongShou.GetResultUrls(url));
 		}
 
@@ -103,6 +105,7 @@ namespace CompanySearcher.Tests
 		public void GetWebEncodingGivesTheNamedCharsetOrGb2312()
 		{
 			Assert.Equal("utf-8",WebCatcher.GetWebEncoding(Page("http://www.site.example/named.htm","<meta charset=utf-8>",Encoding.UTF8)).WebName);
+			Assert.Equal("utf-8",WebCatcher.GetWebEncoding(Page("http://www.site.example/quoted.htm","<meta charset=\"utf-8\">",Encoding.UTF8)).WebName);
 			Assert.Equal("gb2312",WebCatcher.GetWebEncoding(Page("http://www.site.example/plain.htm","<p>公司</p>",Encoding.UTF8)).WebName);
 		}
 
@@ -137,6 +140,10 @@ namespace CompanySearcher.Tests
 			string port=((IPEndPoint)closed.LocalEndpoint).Port.ToString();
 			closed.Stop();
 			Assert.Null(WebCatcher.CatchBody("http://www.site.example/missing.htm"));
+			Assert.Empty(new Baidu().GetResultUrls("http://www.site.example/missing.htm"));
+			Assert.Empty(new Sougou().GetResultUrls("http://www.site.example/missing.htm"));
+			Assert.Empty(new Yahoo().GetResultUrls("http://www.site.example/missing.htm"));
+			Assert.Empty(new ZhongShou().GetResultUrls("http://www.site.example/missing.htm"));
 			Assert.Equal("------------",WebCatcher.CatchWebByProxy("127.0.0.1",port,"http://www.site.example/utf8.htm"));
 			Assert.Equal(new ArrayList{"NoYahoo!"},new So3721().GetResultUrls(new So3721().SearchUrl(keyword,"1"),"127.0.0.1",port));
 			Assert.Contains("not in a correct format",Public.CheckProxy("127.0.0.1","80a","http",5000));
