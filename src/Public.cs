@@ -60,10 +60,10 @@ namespace CompanySearcher
 			foreach(Match m in matches)
 			{
 				string t="";
-				string mStr =((Capture)m).ToString();
+				string mStr =m.ToString();
 				string strTag="href=";
 				string strSeparator="";
-				int strtagIndex=((Capture)m).ToString().IndexOf(strTag);
+				int strtagIndex=mStr.IndexOf(strTag);
 				if(strtagIndex>0)
 				{
 					string mStr1=mStr.Substring(strtagIndex+strTag.Length,1);
@@ -148,7 +148,7 @@ namespace CompanySearcher
 			}			
 			catch(Exception e)
 			{
-				return e.Message.ToString();
+				return e.Message;
 			}
 		}
 	}

@@ -68,7 +68,7 @@ namespace CompanySearcher
             WebClient wc = new WebClient();
             // The page is decoded as ASCII only to find the charset name. Non-ASCII bytes become
             // '?', which is enough for the name.
-            String content = encode.GetString(wc.DownloadData(targetUri.ToString()));
+            String content = encode.GetString(wc.DownloadData(targetUri));
             Match m = myRegex.Match(content);
             if (m.Success)
                 return System.Text.Encoding.GetEncoding(m.Groups[1].ToString());
@@ -78,10 +78,9 @@ namespace CompanySearcher
 
         public static string _CatchHtml(string targetUri)
         {
-            Regex myRegex = new Regex("charset=([\\w-]*)\\.*");
             Encoding encode = Encoding.ASCII;
             WebClient wc = new WebClient();
-            String content = encode.GetString(wc.DownloadData(targetUri.ToString()));
+            String content = encode.GetString(wc.DownloadData(targetUri));
 
             return content;
         }
