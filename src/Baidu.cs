@@ -24,11 +24,10 @@ namespace CompanySearcher
 		public int MaxPages(string html,string keyword)
 		{
 			int m = 0;
-			for(int n = 8;n>=1;n--)
+			for(int n = maxPages;n>=1;n--)
 			{
-				// Scans n from 8 down to 1 and stops at the first page whose link appears, so the
-				// result is the highest page linked, or 0 when none match; the limit is hard-coded
-				// to 8 rather than maxPages.
+				// Scans n from maxPages down to 1 and stops at the first page whose link appears,
+				// so the result is the highest page linked, or 0 when none match.
 				if( html.ToLower().IndexOf(searchUrl.Replace("{KEYWORD}",keyword).Replace("{START}",Convert.ToString((n-1)*pagesResults)).ToLower()) > 0 )
 				{
 					m = n;
