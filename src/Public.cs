@@ -50,7 +50,7 @@ namespace CompanySearcher
 		/// <returns></returns>
 		public static string [] GetAllLink(string html)
 		{
-			string[] linkCount=new string[0];
+			string[] links=new string[0];
 
 			// The pattern accepts href values in double quotes, doubled single quotes, or no
 			// quotes.
@@ -76,10 +76,10 @@ namespace CompanySearcher
 							strSeparator="";
 				}
 				t=m.Groups["href"].Value.Trim(strSeparator.ToCharArray());
-				Array.Resize(ref linkCount,linkCount.Length+1);
-				linkCount[linkCount.Length-1]=t;
+				Array.Resize(ref links,links.Length+1);
+				links[links.Length-1]=t;
 			}
-			return linkCount;
+			return links;
 		}
 
 		/// <summary>
